@@ -21,6 +21,26 @@ namespace SydaTor.Tests
 			Registry.LocalMachine.DeleteSubKeyTree(KeyName, false);
 		}
 
+		// A browser program of the user's own that writes down the url it is given.
+		internal static string RecordingBrowser(out string opened)
+		{
+			string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+			Directory.CreateDirectory(folder);
+			string browser = Path.Combine(folder, "browser.sh");
+			opened = Path.Combine(folder, "opened");
+			File.WriteAllText(browser, "#!/bin/sh\necho \"$1\" > " + opened + ".new && mv " + opened + ".new " + opened + "\n");
+			Process.Start("chmod", "+x " + browser).WaitForExit();
+			return browser;
+		}
+
+		internal static string Opened(string opened)
+		{
+			PumpUntil(delegate {return File.Exists(opened);});
+			string url = File.ReadAllText(opened);
+			File.Delete(opened);
+			return url;
+		}
+
 		static Control Find(Form form, string name) {return form.Controls.Find(name, true)[0];}
 
 		static Settings SaveInSettings(Profile profile, string userId, string browser, bool allowOthers)
@@ -72,11 +92,8 @@ namespace SydaTor.Tests
 		[Test]
 		public void ABrowserNotInTheListIsKeptAndOpensTheHelpPages()
 		{
-			string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-			Directory.CreateDirectory(folder);
-			string browser = Path.Combine(folder, "browser.sh"), opened = Path.Combine(folder, "opened");
-			File.WriteAllText(browser, "#!/bin/sh\necho \"$1\" > " + opened + "\n");
-			Process.Start("chmod", "+x " + browser).WaitForExit();
+			string opened;
+			string browser = RecordingBrowser(out opened);
 			SaveInSettings(new Profile(), "player@example.com", browser, false);
 
 			Settings settings = new Settings();
@@ -88,10 +105,7 @@ namespace SydaTor.Tests
 			Assert.AreEqual(browser, box.Text);
 			typeof(Settings).GetMethod("ProxyHelpLabel_LinkClicked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
 				.Invoke(settings, new object[] {null, null});
-			for (int i = 0; i < 50 && !File.Exists(opened); i++) {
-				Thread.Sleep(100);
-			}
-			Assert.AreEqual("http://ZalviVio.com/Downloads/ProxyHelp\n", File.ReadAllText(opened));
+			Assert.AreEqual("http://ZalviVio.com/Downloads/ProxyHelp\n", Opened(opened));
 		}
 
 		[Test]
@@ -119,9 +133,9 @@ namespace SydaTor.Tests
 			Assert.IsTrue(about.IsDisposed);
 		}
 
-		static bool PumpUntil(Func<bool> done)
+		internal static bool PumpUntil(Func<bool> done, int seconds = 5)
 		{
-			for (DateTime end = DateTime.Now.AddSeconds(3); DateTime.Now < end && !done(); ) {
+			for (DateTime end = DateTime.Now.AddSeconds(seconds); DateTime.Now < end && !done(); ) {
 				Application.DoEvents();
 				Thread.Sleep(20);
 			}
