@@ -43,7 +43,7 @@ namespace SydaTor.Tests
 
 		static Control Find(Form form, string name) {return form.Controls.Find(name, true)[0];}
 
-		static Settings SaveInSettings(Profile profile, string userId, string browser, bool allowOthers)
+		static void SaveInSettings(Profile profile, string userId, string browser, bool allowOthers)
 		{
 			Settings settings = new Settings();
 			settings.SetProfile(profile);
@@ -52,7 +52,6 @@ namespace SydaTor.Tests
 			Find(settings, "Browser").Text = browser;
 			((CheckBox)Find(settings, "AllowOthers")).Checked = allowOthers;
 			((Button)Find(settings, "SaveButton")).PerformClick();
-			return settings;
 		}
 
 		[Test]

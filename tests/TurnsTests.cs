@@ -36,7 +36,7 @@ namespace SydaTor.Tests
 		[TestFixtureTearDown]
 		public void StopService() {service.Stop();}
 
-		static SydaTorApp Check(string userId, string password, string proxyUri, bool hideIcon, string browser)
+		static SydaTorApp NewApp(string userId, string password, string proxyUri, bool hideIcon, string browser)
 		{
 			Profile profile = new Profile();
 			profile.CalletixUserId = userId;
@@ -45,7 +45,12 @@ namespace SydaTor.Tests
 			profile.ProxyUri = proxyUri;
 			profile.HideIcon = hideIcon;
 			profile.Browser = browser;
-			SydaTorApp app = new SydaTorApp(profile);
+			return new SydaTorApp(profile);
+		}
+
+		static SydaTorApp Check(string userId, string password, string proxyUri, bool hideIcon, string browser)
+		{
+			SydaTorApp app = NewApp(userId, password, proxyUri, hideIcon, browser);
 			app.CheckTurns();
 			return app;
 		}
@@ -95,12 +100,7 @@ namespace SydaTor.Tests
 		[Test]
 		public void TimedChecksWaitWhileInactiveAndActivityChecksAtOnce()
 		{
-			Profile profile = new Profile();
-			profile.CalletixUserId = "player@example.com";
-			profile.CalletixPassword = "secret";
-			profile.UseProxy = true;
-			profile.ProxyUri = proxyUri;
-			SydaTorApp app = new SydaTorApp(profile);
+			SydaTorApp app = NewApp("player@example.com", "secret", proxyUri, false, "Default");
 			app.Monitor.InactivityPeriod = TimeSpan.Zero;
 			app.CheckTimer.Interval = 50;
 			app.CheckTimer.Start();
