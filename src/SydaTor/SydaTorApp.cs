@@ -93,11 +93,11 @@ namespace SydaTor
 			if (response.Interval > 0) {
 				CheckTimer.Interval = response.Interval * 1000;
 			}
-			CheckTimer.Start();
 			if (response.UpgradePage != null && response.UpgradePage != "" && MessageBox.Show(
 				"A new version of SydaTor is available. Open its page?", "SydaTor", MessageBoxButtons.YesNo) == DialogResult.Yes) {
 				DoOpenWebPage(response.UpgradePage);
 			}
+			CheckTimer.Start();
 		}
 
 		private void CheckTimerTick(object sender, EventArgs e)
