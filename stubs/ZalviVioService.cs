@@ -34,6 +34,7 @@ namespace ZalviVio.Stubs
 	{
 		const string Ns = "http://WebServices.ZalviVio.com/Soap/";
 		const string SoapNs = "http://schemas.xmlsoap.org/soap/envelope/";
+		const string WrongLogin = "Wrong email address or password.";
 		private Account[] accounts;
 		private TcpListener listener;
 
@@ -86,7 +87,8 @@ namespace ZalviVio.Stubs
 		private void Answer(NetworkStream stream)
 		{
 			int length = 0;
-			string line = ReadLine(stream);
+			string line;
+			ReadLine(stream);
 			while ((line = ReadLine(stream)) != "") {
 				string[] header = line.Split(new char[] {':'}, 2);
 				if (header[0].ToLower() == "content-length") {
@@ -96,8 +98,10 @@ namespace ZalviVio.Stubs
 				}
 			}
 			byte[] body = new byte[length];
-			for (int read = 0; read < length; ) {
-				read += stream.Read(body, read, length - read);
+			for (int read = 0, count; read < length; read += count) {
+				if ((count = stream.Read(body, read, length - read)) == 0) {
+					throw new EndOfStreamException("The request ended before its Content-Length.");
+				}
 			}
 			XmlDocument request = new XmlDocument();
 			request.Load(new MemoryStream(body));
@@ -126,14 +130,15 @@ namespace ZalviVio.Stubs
 				encrypted.Value = Convert.ToBase64String(SHA1.Create().ComputeHash(Encoding.UTF8.GetBytes(Argument(call, "Value"))));
 				return encrypted;
 			}
+			string userId = Argument(call, "UserId"), password = Argument(call, "Password");
 			Account account = Array.Find(accounts, delegate(Account a) {
-				return a.UserId == Argument(call, "UserId") && a.Password == Argument(call, "Password");
+				return a.UserId == userId && a.Password == password;
 			});
 			if (call.LocalName == "GetTurns") {
 				SydaTorResponse turns = new SydaTorResponse();
 				if (account == null) {
 					turns.Status = 1;
-					turns.Message = "Wrong email address or password.";
+					turns.Message = WrongLogin;
 				} else {
 					turns.Turns = account.Turns;
 					turns.PlayAllUrl = account.PlayAllUrl;
@@ -146,7 +151,7 @@ namespace ZalviVio.Stubs
 				CalletixMyGamesResponse games = new CalletixMyGamesResponse();
 				if (account == null) {
 					games.Status = 1;
-					games.Message = "Wrong email address or password.";
+					games.Message = WrongLogin;
 				} else {
 					games.Games = account.Games;
 					games.Interval = account.Interval;
