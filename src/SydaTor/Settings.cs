@@ -227,6 +227,7 @@ namespace SydaTor
 			this.PasswordHelpLabel.Text = "Password Help";
 			this.PasswordHelpLabel.LinkClicked+=new LinkLabelLinkClickedEventHandler(PasswordHelpLabel_LinkClicked);
 			this.AcceptButton = this.SaveButton;
+			base.CancelButton = this.CancelButton;
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
 			this.ClientSize = new System.Drawing.Size(250, 344);
 			this.Controls.Add(this.UserIdLabel);
