@@ -1,16 +1,21 @@
 // Stand-in for ZalviVio's web service, the games' server behind com.ZalviVio.WebServices.SydaTorervice,
 // which can't be reached from here. It listens on 127.0.0.1 and answers the SOAP 1.1 calls GetTurns,
 // GetGames and GetEncryption (document/literal, wrapped), both at http://127.0.0.1:PORT/Soap/Service.asmx
-// and as the HTTP proxy for the service's own address:
+// and as the HTTP proxy for the service's own https address, whose CONNECT it answers itself over TLS
+// (a plain request for that address is refused):
 //     mono bin/ZalviVioService.exe [PORT [ACCOUNTS-FILE]]      (PORT 8080, accounts.xml beside it)
+// Its certificate for the service's host is made at its first start and kept beside the accounts file
+// (accounts.pfx with its key, accounts.pem to trust it with `cert-sync --user`).
 // GetTurns and GetGames answer Status 0 and the account's turns or games for its email address and
 // password, and Status 1 with a Message otherwise. GetEncryption answers, with Status 0, the Base64 of
 // the SHA-1 hash of the UTF-8 bytes of the Value given.
 using System;
 using System.IO;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
 using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using System.Xml;
@@ -37,6 +42,7 @@ namespace ZalviVio.Stubs
 		const string WrongLogin = "Wrong email address or password.";
 		private Account[] accounts;
 		private TcpListener listener;
+		public X509Certificate2 Certificate;
 
 		public ZalviVioService(int port, string accountsFile)
 		{
@@ -45,6 +51,11 @@ namespace ZalviVio.Stubs
 				root.Namespace = Ns;
 				accounts = (Account[])new XmlSerializer(typeof(Account[]), root).Deserialize(file);
 			}
+			string pfx = Path.ChangeExtension(accountsFile, ".pfx");
+			if (!File.Exists(pfx)) {
+				MakeCertificate(new Uri(new SydaTorervice().Url).Host, pfx, Path.ChangeExtension(accountsFile, ".pem"));
+			}
+			Certificate = new X509Certificate2(pfx, "");
 			listener = new TcpListener(IPAddress.Loopback, port);
 			listener.Start();
 			Thread thread = new Thread(new ThreadStart(Serve));
@@ -62,6 +73,27 @@ namespace ZalviVio.Stubs
 		}
 
 		public void Stop() {listener.Stop();}
+
+		// A self-signed certificate for host, with its key, as PKCS #12 (no password) and PEM.
+		private static void MakeCertificate(string host, string pfx, string pem)
+		{
+			RSA key = RSA.Create();
+			Mono.Security.X509.X509CertificateBuilder builder = new Mono.Security.X509.X509CertificateBuilder(3);
+			builder.SerialNumber = Guid.NewGuid().ToByteArray();
+			builder.IssuerName = builder.SubjectName = "CN=" + host;
+			builder.NotBefore = DateTime.UtcNow.AddDays(-1);
+			builder.NotAfter = DateTime.UtcNow.AddYears(10);
+			builder.SubjectPublicKey = key;
+			builder.Hash = "SHA256";
+			byte[] certificate = builder.Sign(key);
+			Mono.Security.X509.PKCS12 store = new Mono.Security.X509.PKCS12();
+			store.Password = "";
+			store.AddCertificate(new Mono.Security.X509.X509Certificate(certificate));
+			store.AddPkcs8ShroudedKeyBag(key);
+			File.WriteAllBytes(pfx, store.GetBytes());
+			File.WriteAllText(pem, "-----BEGIN CERTIFICATE-----\n"
+				+ Convert.ToBase64String(certificate, Base64FormattingOptions.InsertLineBreaks) + "\n-----END CERTIFICATE-----\n");
+		}
 
 		private void Serve()
 		{
@@ -82,13 +114,13 @@ namespace ZalviVio.Stubs
 			}
 		}
 
-		// One HTTP request a connection: its request line (a path, or the absolute URL a proxy gets),
-		// headers, then Content-Length bytes of SOAP envelope.
-		private void Answer(NetworkStream stream)
+		// One HTTP request a connection: its request line (a path, the absolute URL a proxy gets, or a
+		// CONNECT, answered by one request over TLS), headers, then Content-Length bytes of SOAP envelope.
+		private void Answer(Stream stream)
 		{
 			int length = 0;
 			string line;
-			ReadLine(stream);
+			string[] requestLine = ReadLine(stream).Split(' ');
 			while ((line = ReadLine(stream)) != "") {
 				string[] header = line.Split(new char[] {':'}, 2);
 				if (header[0].ToLower() == "content-length") {
@@ -97,11 +129,23 @@ namespace ZalviVio.Stubs
 					Send(stream, "100 Continue", new byte[0]);
 				}
 			}
+			if (requestLine[0] == "CONNECT") {
+				Send(stream, "200 Connection established", new byte[0]);
+				SslStream tls = new SslStream(stream);
+				tls.AuthenticateAsServer(Certificate);
+				Answer(tls);
+				tls.Close();
+				return;
+			}
 			byte[] body = new byte[length];
 			for (int read = 0, count; read < length; read += count) {
 				if ((count = stream.Read(body, read, length - read)) == 0) {
 					throw new EndOfStreamException("The request ended before its Content-Length.");
 				}
+			}
+			if (requestLine[1].StartsWith("http:")) {
+				Send(stream, "403 Forbidden", new byte[0]);
+				return;
 			}
 			XmlDocument request = new XmlDocument();
 			request.Load(new MemoryStream(body));

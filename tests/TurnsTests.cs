@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -30,6 +31,8 @@ namespace SydaTor.Tests
 		{
 			int port = FreePort();
 			service = new ZalviVioService(port, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "accounts.xml"));
+			// Trust the stand-in's certificate for the service's https address, in this run's own user store.
+			Process.Start("cert-sync", "--quiet --user " + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "accounts.pem")).WaitForExit();
 			proxyUri = "http://127.0.0.1:" + port + "/";
 		}
 

@@ -12,7 +12,7 @@ namespace com.ZalviVio.WebServices {
 	public class SydaTorervice : System.Web.Services.Protocols.SoapHttpClientProtocol {
     
 		public SydaTorervice() {
-			this.Url = "http://webservices.zalvivio.com/Soap/Service.asmx";
+			this.Url = "https://webservices.zalvivio.com/Soap/Service.asmx";
 		}
     
 		[System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://WebServices.ZalviVio.com/Soap/GetTurns", RequestNamespace="http://WebServices.ZalviVio.com/Soap/", ResponseNamespace="http://WebServices.ZalviVio.com/Soap/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
