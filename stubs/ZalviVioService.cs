@@ -42,7 +42,7 @@ namespace ZalviVio.Stubs
 		const string WrongLogin = "Wrong email address or password.";
 		private Account[] accounts;
 		private TcpListener listener;
-		public X509Certificate2 Certificate;
+		private X509Certificate2 certificate;
 
 		public ZalviVioService(int port, string accountsFile)
 		{
@@ -55,7 +55,7 @@ namespace ZalviVio.Stubs
 			if (!File.Exists(pfx)) {
 				MakeCertificate(new Uri(new SydaTorervice().Url).Host, pfx, Path.ChangeExtension(accountsFile, ".pem"));
 			}
-			Certificate = new X509Certificate2(pfx, "");
+			certificate = new X509Certificate2(pfx, "");
 			listener = new TcpListener(IPAddress.Loopback, port);
 			listener.Start();
 			Thread thread = new Thread(new ThreadStart(Serve));
@@ -132,7 +132,7 @@ namespace ZalviVio.Stubs
 			if (requestLine[0] == "CONNECT") {
 				Send(stream, "200 Connection established", new byte[0]);
 				SslStream tls = new SslStream(stream);
-				tls.AuthenticateAsServer(Certificate);
+				tls.AuthenticateAsServer(certificate);
 				Answer(tls);
 				tls.Close();
 				return;

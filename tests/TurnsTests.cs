@@ -30,9 +30,10 @@ namespace SydaTor.Tests
 		public void StartService()
 		{
 			int port = FreePort();
-			service = new ZalviVioService(port, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "accounts.xml"));
+			string accounts = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "accounts.xml");
+			service = new ZalviVioService(port, accounts);
 			// Trust the stand-in's certificate for the service's https address, in this run's own user store.
-			Process.Start("cert-sync", "--quiet --user " + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "accounts.pem")).WaitForExit();
+			Process.Start("cert-sync", "--quiet --user " + Path.ChangeExtension(accounts, ".pem")).WaitForExit();
 			proxyUri = "http://127.0.0.1:" + port + "/";
 		}
 
