@@ -129,6 +129,9 @@ namespace SydaTor.Tests
 			Assert.IsNull(games.Games);
 			Assert.AreEqual("qZk+NkcGgWq6PiVxeFDCbJzQ2J0=", soap.GetEncryption("abc").Value);
 
+			// The Begin/End pairs from a caller with no Windows Forms context: under Mono they post their
+			// steps to the caller's context, which this thread, blocked in End, would never run.
+			System.Threading.SynchronizationContext.SetSynchronizationContext(null);
 			Assert.AreEqual(2, soap.EndGetTurns(soap.BeginGetTurns("player@example.com", "secret", "SydaTor 1.0.0.0", null, null)).Turns.Length);
 			Assert.AreEqual(1, soap.EndGetGames(soap.BeginGetGames("player@example.com", "secret", "SydaTor 1.0.0.0", null, null)).Games.Length);
 			Assert.AreEqual("qZk+NkcGgWq6PiVxeFDCbJzQ2J0=", soap.EndGetEncryption(soap.BeginGetEncryption("abc", null, null)).Value);
