@@ -260,7 +260,6 @@ namespace SydaTor
 		}
 		private void SaveButton_Click(object sender, System.EventArgs e)
 		{
-			UserProfile = UserProfile;
 			UserProfile.CalletixUserId = UserId.Text.Trim();
 			UserProfile.CalletixPassword = Password.Text;
 			UserProfile.Browser = Browser.Text.Trim();
