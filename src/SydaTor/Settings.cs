@@ -282,11 +282,11 @@ namespace SydaTor
 			this.UserProfile = UserProfile;
 			UserId.Text = this.UserProfile.CalletixUserId;
 			Password.Text = this.UserProfile.CalletixPassword;
-			bool id_found = false;
-			foreach(String id_val in Browser.Items) {
-				id_found |=id_val == this.UserProfile.Browser;
+			bool browserListed = false;
+			foreach(String browserName in Browser.Items) {
+				browserListed |=browserName == this.UserProfile.Browser;
 			}
-			if (!id_found) {
+			if (!browserListed) {
 				Browser.Items.Insert(0,this.UserProfile.Browser);
 			}
 			Browser.Text = this.UserProfile.Browser;
