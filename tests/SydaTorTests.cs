@@ -122,7 +122,7 @@ namespace SydaTor.Tests
 		}
 
 		[Test]
-		public void AboutShowsTheVersionAndClosed()
+		public void AboutShowsTheVersionAndCloses()
 		{
 			About about = new About();
 			about.Show();
